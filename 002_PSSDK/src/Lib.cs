@@ -127,8 +127,9 @@ namespace PSSDK
         /// </summary>
         ~Lib()
         {
-            // The finalizer still terminates the SDK if Dispose was never called.
-            this.PSTerminateSDK();
+            // The finalizer still terminates the SDK if Dispose was never called; a Lib whose
+            // constructor failed before binding PSTerminateSDK has nothing to terminate.
+            this.PSTerminateSDK?.Invoke();
         }
 
         /// <summary>
