@@ -212,8 +212,9 @@ namespace AutoShoot
 
     void tmrShoot_Tick(object sender, EventArgs e)
     {
-      // One tick takes one frame. The timer is restarted only from session_DownloadCompleted, so a
-      // pause never starts before the previous photo is handled.
+      // One tick takes one frame. The timer is restarted only from ScheduleNextFrame, once the
+      // previous photo is downloaded or kept on the camera, so a pause never starts before the
+      // previous photo is handled.
       tmrShoot.Stop();
       MakeNextFrame();
     }
@@ -223,23 +224,28 @@ namespace AutoShoot
       this.Invoke((MethodInvoker)delegate
       {
         AddMsg("Downloading completed: {0}", resPath);
-        UpdateTimer();
-
-        if (cbUnlimited.Checked)
-          tmrShoot.Start();
-        else if (udFrameCount.Value > 1)
-        {
-          // The frame count counts down. Its minimum is 1, so the run ends once the value reaches
-          // 1; a value of 3 gives three frames.
-          udFrameCount.Value--;
-          tmrShoot.Start();
-        }
-        else
-        {
-          isRun = false;
-          RealizeButtons();
-        }
+        ScheduleNextFrame();
       });
+    }
+
+    void ScheduleNextFrame()
+    {
+      UpdateTimer();
+
+      if (cbUnlimited.Checked)
+        tmrShoot.Start();
+      else if (udFrameCount.Value > 1)
+      {
+        // The frame count counts down. Its minimum is 1, so the run ends once the value reaches
+        // 1; a value of 3 gives three frames.
+        udFrameCount.Value--;
+        tmrShoot.Start();
+      }
+      else
+      {
+        isRun = false;
+        RealizeButtons();
+      }
     }
 
     void session_ShootCompleted(PSFileInfo fileInfo)
@@ -249,12 +255,16 @@ namespace AutoShoot
         // frameCounter counts every frame since launch and is never reset.
         AddMsg("Shooting completed: {0} ({1})", fileInfo.name, ++frameCounter);
 
-        // With download on, the remove flag goes with the download. Files go to the current
-        // directory under the camera's file name.
+        // With download on, the remove flag goes with the download and the run goes on from
+        // session_DownloadCompleted. Files go to the current directory under the camera's file name.
         if (cbDownload.Checked)
           session.DownloadFileTo(fileInfo.id, Path.Combine(Directory.GetCurrentDirectory(), fileInfo.name), cbRemove.Checked);
-        else if (cbRemove.Checked)
-          session.DeleteFile(fileInfo.id);
+        else
+        {
+          if (cbRemove.Checked)
+            session.DeleteFile(fileInfo.id);
+          ScheduleNextFrame();
+        }
       });
     }
 
