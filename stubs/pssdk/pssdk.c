@@ -412,12 +412,6 @@ EXPORT int PSGetPreviewFrame(Session *session, unsigned char **data, int *length
     return done(PS_OK);
 }
 
-EXPORT int PSUpdateAEAF(Session *session)
-{
-    BEGIN(session);
-    return done(PS_OK);
-}
-
 EXPORT int PSShoot(Session *session)
 {
     BEGIN(session);
@@ -659,20 +653,14 @@ EXPORT int PSIsVideoSupported(Session *session, int *supported)
     return done(PS_OK);
 }
 
-EXPORT int PSStartVideo(Session *session)
+/* The exports that only answer, while the session's camera is plugged in. */
+static int answer(Session *session, int result)
 {
     BEGIN(session);
-    return done(PS_NOT_SUPPORTED);
+    return done(result);
 }
 
-EXPORT int PSStopVideo(Session *session)
-{
-    BEGIN(session);
-    return done(PS_NOT_SUPPORTED);
-}
-
-EXPORT int PSPowerDown(Session *session)
-{
-    BEGIN(session);
-    return done(PS_OK);
-}
+EXPORT int PSUpdateAEAF(Session *s) { return answer(s, PS_OK); }
+EXPORT int PSStartVideo(Session *s) { return answer(s, PS_NOT_SUPPORTED); }
+EXPORT int PSStopVideo(Session *s) { return answer(s, PS_NOT_SUPPORTED); }
+EXPORT int PSPowerDown(Session *s) { return answer(s, PS_OK); }

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -36,19 +35,7 @@ namespace AutoShoot.Tests
 
         void Open(int plugMs = 0, int badCameras = 0, int unplugAfter = -1)
         {
-            Environment.SetEnvironmentVariable("PSSDK_STUB_PLUG_MS", plugMs.ToString());
-            Environment.SetEnvironmentVariable("PSSDK_STUB_BAD_CAMERAS", badCameras.ToString());
-            Environment.SetEnvironmentVariable("PSSDK_STUB_UNPLUG_AFTER", unplugAfter.ToString());
-            try
-            {
-                form = new MainForm();
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("PSSDK_STUB_PLUG_MS", null);
-                Environment.SetEnvironmentVariable("PSSDK_STUB_BAD_CAMERAS", null);
-                Environment.SetEnvironmentVariable("PSSDK_STUB_UNPLUG_AFTER", null);
-            }
+            form = SessionTests.WithStub(() => new MainForm(), plugMs, badCameras, unplugAfter);
             form.Show();
         }
 
@@ -62,24 +49,13 @@ namespace AutoShoot.Tests
             get { return File.ReadAllText(Path.Combine(folder, "log.txt")); }
         }
 
-        static void PumpUntil(Func<bool> condition)
-        {
-            DateTime end = DateTime.Now.AddSeconds(15);
-            while (!condition() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(5);
-            }
-            Assert.True(condition());
-        }
-
         void Run(int frames)
         {
             Get<NumericUpDown>("udDelay").Value = 0;
             Get<NumericUpDown>("udFrameCount").Value = frames;
             Get<Button>("btnStartStop").PerformClick();
             Assert.Equal("Stop", Get<Button>("btnStartStop").Text);
-            PumpUntil(() => Get<Button>("btnStartStop").Text == "Start");
+            SessionTests.WaitUntil(() => Get<Button>("btnStartStop").Text == "Start");
         }
 
         void Select(string comboBox, string item)
@@ -107,7 +83,7 @@ namespace AutoShoot.Tests
         {
             Open(plugMs: 300);
             Assert.False(Get<Button>("btnStartStop").Enabled);
-            PumpUntil(() => Get<Button>("btnStartStop").Enabled);
+            SessionTests.WaitUntil(() => Get<Button>("btnStartStop").Enabled);
             Assert.Contains("CameraListChanged event: PS_CONNECTED", Log);
         }
 
@@ -115,7 +91,7 @@ namespace AutoShoot.Tests
         public void LogsACameraThatFailsToInitialise()
         {
             Open(badCameras: 1);
-            PumpUntil(() => Log.Contains("Camera init error: PS_CAMERA_INIT_FAILED"));
+            SessionTests.WaitUntil(() => Log.Contains("Camera init error: PS_CAMERA_INIT_FAILED"));
         }
 
         [Fact]
@@ -163,7 +139,7 @@ namespace AutoShoot.Tests
             MainForm second = new MainForm();
             timer.Stop();
             second.Show();
-            PumpUntil(() => second.IsDisposed);
+            SessionTests.WaitUntil(() => second.IsDisposed);
         }
 
         [Fact]
@@ -177,7 +153,7 @@ namespace AutoShoot.Tests
             Get<CheckBox>("cbUnlimited").Checked = true;
             Assert.False(Get<NumericUpDown>("udFrameCount").Enabled);
             Get<Button>("btnStartStop").PerformClick();
-            PumpUntil(() => Directory.GetFiles(folder, "*.BMP").Length >= 5);
+            SessionTests.WaitUntil(() => Directory.GetFiles(folder, "*.BMP").Length >= 5);
             Get<Button>("btnStartStop").PerformClick();
             Assert.Equal("Start", Get<Button>("btnStartStop").Text);
         }
@@ -198,7 +174,7 @@ namespace AutoShoot.Tests
             Open();
             PictureBox preview = Get<PictureBox>("pbPreview");
             Get<CheckBox>("cbPreview").Checked = true;
-            PumpUntil(() => preview.Image != null);
+            SessionTests.WaitUntil(() => preview.Image != null);
             Get<CheckBox>("cbPreview").Checked = false;
             Assert.Null(preview.Image);
         }
@@ -210,7 +186,7 @@ namespace AutoShoot.Tests
             Select("cbPropName", "Image size");
             Select("cbPropVal", "Small");
             Get<Button>("btnResetCamera").PerformClick();
-            PumpUntil(() => Get<ComboBox>("cbPropVal").Text.StartsWith("Large"));
+            SessionTests.WaitUntil(() => Get<ComboBox>("cbPropVal").Text.StartsWith("Large"));
         }
 
         [Fact]
@@ -225,7 +201,7 @@ namespace AutoShoot.Tests
             Assert.True(Get<ComboBox>("cbPropVal").Enabled);
             Assert.Equal(3, Get<ComboBox>("cbPropName").Items.Count);
             Select("cbPropVal", "Manual");
-            PumpUntil(() => Get<ComboBox>("cbPropName").Items.Count == 5);
+            SessionTests.WaitUntil(() => Get<ComboBox>("cbPropName").Items.Count == 5);
             Assert.Equal("Shooting mode", Get<ComboBox>("cbPropName").Text);
             Assert.Equal("Manual", Get<ComboBox>("cbPropVal").Text);
         }
@@ -236,7 +212,7 @@ namespace AutoShoot.Tests
             Open(unplugAfter: 1);
             Get<NumericUpDown>("udDelay").Value = 0;
             Get<Button>("btnStartStop").PerformClick();
-            PumpUntil(() => !Get<Button>("btnStartStop").Enabled);
+            SessionTests.WaitUntil(() => !Get<Button>("btnStartStop").Enabled);
             Assert.Contains("CameraError event: PS_CAMERA_DISCONNECTED", Log);
             Assert.Empty(Get<ComboBox>("cbPropName").Items);
         }

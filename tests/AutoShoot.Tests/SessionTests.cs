@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using PSSDK;
 using Xunit;
 
@@ -21,16 +22,16 @@ namespace AutoShoot.Tests
         Session session;
 
         /// <summary>
-        /// A camera manager made with the given PSSDK_STUB_* settings.
+        /// What make returns, made with the given PSSDK_STUB_* settings.
         /// </summary>
-        internal static CameraManager NewManager(int plugMs = 0, int badCameras = 0, int unplugAfter = -1)
+        internal static T WithStub<T>(Func<T> make, int plugMs = 0, int badCameras = 0, int unplugAfter = -1)
         {
             Environment.SetEnvironmentVariable("PSSDK_STUB_PLUG_MS", plugMs.ToString());
             Environment.SetEnvironmentVariable("PSSDK_STUB_BAD_CAMERAS", badCameras.ToString());
             Environment.SetEnvironmentVariable("PSSDK_STUB_UNPLUG_AFTER", unplugAfter.ToString());
             try
             {
-                return new CameraManager();
+                return make();
             }
             finally
             {
@@ -40,11 +41,22 @@ namespace AutoShoot.Tests
             }
         }
 
+        static CameraManager NewManager(int plugMs = 0, int badCameras = 0, int unplugAfter = -1)
+        {
+            return WithStub(() => new CameraManager(), plugMs, badCameras, unplugAfter);
+        }
+
+        /// <summary>
+        /// Waits for the stand-in's events, pumping the window's messages meanwhile.
+        /// </summary>
         internal static void WaitUntil(Func<bool> condition)
         {
-            DateTime end = DateTime.Now.AddSeconds(10);
+            DateTime end = DateTime.Now.AddSeconds(15);
             while (!condition() && DateTime.Now < end)
-                Thread.Sleep(10);
+            {
+                Application.DoEvents();
+                Thread.Sleep(5);
+            }
             Assert.True(condition());
         }
 
