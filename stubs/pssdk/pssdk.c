@@ -132,7 +132,7 @@ static void tick(double now)
             }
         }
     for (Session *s = sessions; s; s = s->next)
-        if (s->preview && now >= s->nextFrame) {
+        if (s->preview && s->camera->state == LISTED && now >= s->nextFrame) {
             s->nextFrame = now + PREVIEW_MS;
             raise_event(s, E_PREVIEW, 0, NULL, 0);
         }
