@@ -131,9 +131,8 @@ namespace PSSDK
                 List<PSCameraInfo> camlist = new List<PSCameraInfo>();
                 int length = 0;
                 IntPtr data = IntPtr.Zero;
-                // The PSResult of this call is not checked; on failure length stays 0 and an empty
-                // list is returned.
-                Lib.Instance.PSGetCameraList(cameraManager.Handle, ref data, ref length);
+                // A failed query throws PSResultException rather than passing for an empty list.
+                PSResultException.GuardPSResult(Lib.Instance.PSGetCameraList(cameraManager.Handle, ref data, ref length));
 
                 IntPtr dataIter = data;
                 PSCameraInfo cameraInfo = PSCameraInfo.Default;

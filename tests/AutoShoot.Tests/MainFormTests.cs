@@ -215,6 +215,7 @@ namespace AutoShoot.Tests
             SessionTests.WaitUntil(() => !Get<Button>("btnStartStop").Enabled);
             Assert.Contains("CameraError event: PS_CAMERA_DISCONNECTED", Log);
             Assert.Empty(Get<ComboBox>("cbPropName").Items);
+            Assert.Equal("Start", Get<Button>("btnStartStop").Text);
         }
     }
 }

@@ -9,6 +9,8 @@ namespace AutoShoot
   public partial class MainForm : Form
   {
     const string logFileName = "log.txt";
+    // SDK threads and the window's thread both log, and only one may have the file open at a time.
+    readonly object logLock = new object();
 
     CameraManager cameraManager = null;
     Session session = null;
@@ -69,6 +71,7 @@ namespace AutoShoot
 
     void AddMsg(string format, params object[] args)
     {
+      lock (logLock)
       using (StreamWriter w = File.AppendText(logFileName))
       {
         // "hh" is a 12-hour clock with no AM/PM marker.
@@ -180,6 +183,9 @@ namespace AutoShoot
       session.Close();
       // A null session means disconnected; RealizeButtons and the other guards key off it.
       session = null;
+      // A run ends with its session, so no pending tick shoots on the closed one.
+      tmrShoot.Stop();
+      isRun = false;
       pbPreview.Image = null;
       RealizeButtons();
     }
