@@ -141,8 +141,9 @@ namespace PSSDK
         public void Dispose()
         {
             // SuppressFinalize stops the finalizer from calling PSTerminateSDK a second time after
-            // an explicit Dispose.
+            // an explicit Dispose, which has already freed the library.
             this.PSTerminateSDK();
+            this.dll.Dispose();
             GC.SuppressFinalize(this);
         }
 

@@ -6,7 +6,7 @@ namespace PSSDK
     /// <summary>
     /// Native library loaded at run time, whose exports are bound by name as delegates
     /// </summary>
-    sealed class UnmanagedLibrary
+    sealed class UnmanagedLibrary : IDisposable
     {
         /// <summary>
         /// True on Windows (kernel32), false elsewhere (libdl)
@@ -50,6 +50,15 @@ namespace PSSDK
         }
 
         /// <summary>
+        /// Frees the library; its bound exports must not be called afterwards
+        /// </summary>
+        public void Dispose()
+        {
+            if (isWindows) FreeLibrary(handle); else dlclose(handle);
+            handle = IntPtr.Zero;
+        }
+
+        /// <summary>
         /// dlopen flag: resolve every symbol at load time
         /// </summary>
         private const int RTLD_NOW = 2;
@@ -67,6 +76,12 @@ namespace PSSDK
         private static extern IntPtr GetProcAddress(IntPtr module, String name);
 
         /// <summary>
+        /// kernel32 FreeLibrary
+        /// </summary>
+        [DllImport("kernel32", SetLastError = true)]
+        private static extern bool FreeLibrary(IntPtr module);
+
+        /// <summary>
         /// libdl dlopen
         /// </summary>
         [DllImport("libdl.so.2")]
@@ -77,6 +92,12 @@ namespace PSSDK
         /// </summary>
         [DllImport("libdl.so.2")]
         private static extern IntPtr dlsym(IntPtr handle, String name);
+
+        /// <summary>
+        /// libdl dlclose
+        /// </summary>
+        [DllImport("libdl.so.2")]
+        private static extern int dlclose(IntPtr handle);
 
         /// <summary>
         /// libdl dlerror
