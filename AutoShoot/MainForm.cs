@@ -377,9 +377,9 @@ namespace AutoShoot
     {
       this.Invoke((MethodInvoker)delegate
       {
-        Property curVal = cbPropName.SelectedItem as Property;
+        Property curProp = cbPropName.SelectedItem as Property;
         // Only a change to the shown property refreshes the value list.
-        if (curVal != null && curVal.Prop == prop)
+        if (curProp != null && curProp.Prop == prop)
           RealizePropertyValueList();
       });
     }

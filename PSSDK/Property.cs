@@ -71,7 +71,7 @@ namespace PSSDK
                 // one element size each pass.
                 for (int i = 0; i < pd.availableValuesLength; data += Marshal.SizeOf(typeof(SysIntWrapper)), ++i)
                 {
-                    res =  ((SysIntWrapper)Marshal.PtrToStructure(data, typeof(SysIntWrapper)));
+                    res = (SysIntWrapper)Marshal.PtrToStructure(data, typeof(SysIntWrapper));
                     // Only PS_ImageSize has a parallel extendedValueInfo array, read in step with
                     // the values; for example, element 2 pairs value 2 with size 2.
                     if (this.prop == PSProp.PS_ImageSize)

@@ -8,8 +8,7 @@ namespace CardSetup.Utils
         public static ProcessInvoker.ProcessResult ExecuteWith(this string fileName, string args, params string[] input)
         {
             ProcessInvoker worker = new ProcessInvoker(fileName);
-            ProcessInvoker.ProcessResult results = worker.Execute(args, input);
-            return results;
+            return worker.Execute(args, input);
         }
     }
 }
